@@ -489,6 +489,29 @@ namespace TorsaVia
             Finalize();
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>
+        /// Under the lock that add and remove take: unadvises every sink still listed and releases
+        /// the connection point, if one is held. A plain method, as C# lets no code call a
+        /// destructor.
+        /// </summary>
+        public void Finalize()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                {
+                    return;
+                }
+                foreach (_IWebSocketEvents_SinkHelper helper in m_aEventSinkHelpers)
+                {
+                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
+        }
     }
 
     #endregion

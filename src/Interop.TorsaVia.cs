@@ -816,6 +816,25 @@ namespace TorsaVia {
             Finalize();
             global::System.GC.SuppressFinalize(this);
         }
+
+		/// <summary>
+		/// Under the lock that add and remove take: unadvises every sink still listed and releases
+		/// the connection point, if one is held. A plain method, as C# lets no code call a
+		/// destructor.
+		/// </summary>
+		public void Finalize() {
+			lock (this) {
+				if ((this.m_ConnectionPoint == null)) {
+					return;
+				}
+				foreach (global::TorsaVia._ISocketServerEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers) {
+					this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+				}
+				global::System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+				this.m_ConnectionPoint = null;
+				this.m_aEventSinkHelpers = null;
+			}
+		}
 	}
 
     /// <summary>

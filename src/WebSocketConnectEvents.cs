@@ -6,6 +6,28 @@ using System.Runtime.InteropServices.ComTypes;
 namespace TorsaVia
 {
     /// <summary>
+    /// Outgoing interface of a connection, found on the component by this GUID. Its sink helper
+    /// and provider handle no event, so it declares none.
+    /// </summary>
+    [Guid("C1B81F10-E02B-4CCB-B17B-467E9EFA6316")]
+    public interface _IWebSocketConnectEvents
+    {
+    }
+
+    [ComEventInterface(typeof(_IWebSocketConnectEvents), typeof(_IWebSocketConnectEvents_EventProvider))]
+    public interface _IWebSocketConnectEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// A connection of the socket server, handed over in _ISocketServerEvents.NewConnEvent. No
+    /// member of it is called here.
+    /// </summary>
+    public interface WebSocketConnect : _IWebSocketConnectEvents_Event
+    {
+    }
+
+    /// <summary>
     /// The helper is hidden in the type library and has no class interface, so COM sees it only as
     /// _IWebSocketConnectEvents.
     /// </summary>
@@ -51,6 +73,28 @@ namespace TorsaVia
         {
             ReleaseEventSinks();
             GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Under the lock that add and remove take: unadvises every sink still listed and releases
+        /// the connection point, if one is held.
+        /// </summary>
+        private void ReleaseEventSinks()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                {
+                    return;
+                }
+                foreach (_IWebSocketConnectEvents_SinkHelper helper in m_aEventSinkHelpers)
+                {
+                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
         }
     }
 }

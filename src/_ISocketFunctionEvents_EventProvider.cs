@@ -609,6 +609,29 @@ namespace TorsaVia
 			GC.SuppressFinalize(this);
 		}
 
+		/// <summary>
+		/// Under the lock that add and remove take: unadvises every sink still listed and releases
+		/// the connection point, if one is held. A plain method, as C# lets no code call a
+		/// destructor.
+		/// </summary>
+		public void Finalize()
+		{
+			lock (this)
+			{
+				if (this.m_ConnectionPoint == null)
+				{
+					return;
+				}
+				foreach (_ISocketFunctionEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers)
+				{
+					this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+				}
+				Marshal.ReleaseComObject(this.m_ConnectionPoint);
+				this.m_ConnectionPoint = null;
+				this.m_aEventSinkHelpers = null;
+			}
+		}
+
 		private IConnectionPointContainer m_ConnectionPointContainer;
 		private ArrayList m_aEventSinkHelpers;
 		private IConnectionPoint m_ConnectionPoint;

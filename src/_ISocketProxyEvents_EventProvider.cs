@@ -153,5 +153,27 @@ namespace TorsaVia
             ReleaseEventSinks();
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>
+        /// Under the lock that add and remove take: unadvises every sink still listed and releases
+        /// the connection point, if one is held.
+        /// </summary>
+        private void ReleaseEventSinks()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                {
+                    return;
+                }
+                foreach (_ISocketProxyEvents_SinkHelper helper in m_aEventSinkHelpers)
+                {
+                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
+                m_aEventSinkHelpers = null;
+            }
+        }
     }
 }

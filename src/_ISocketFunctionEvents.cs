@@ -1,0 +1,46 @@
+using System.Runtime.InteropServices;
+
+namespace TorsaVia
+{
+    /// <summary>
+    /// Outgoing interface of the socket client functions, found on the component by this GUID.
+    /// </summary>
+    [Guid("9580B1B6-7302-4A11-AC52-0F591868D4C8")]
+    public interface _ISocketFunctionEvents
+    {
+        void ConnEvent(bool connected);
+        void RecErrEvent(uint errorCode, string message);
+        void RecSuccessEvent(uint requestId, ushort status, string message, object data);
+        void RecByteEvent(uint requestId, object data, uint length, bool isFinal);
+        void PushEvent(string topic, uint pushId, string message, object data);
+        void CloseEvent();
+        void OpCodeEvent(ushort opCode);
+    }
+
+    public delegate void _ISocketFunctionEvents_ConnEventEventHandler(bool connected);
+    public delegate void _ISocketFunctionEvents_RecErrEventEventHandler(uint errorCode, string message);
+    public delegate void _ISocketFunctionEvents_RecSuccessEventEventHandler(uint requestId, ushort status, string message, object data);
+    public delegate void _ISocketFunctionEvents_RecByteEventEventHandler(uint requestId, object data, uint length, bool isFinal);
+    public delegate void _ISocketFunctionEvents_PushEventEventHandler(string topic, uint pushId, string message, object data);
+    public delegate void _ISocketFunctionEvents_CloseEventEventHandler();
+    public delegate void _ISocketFunctionEvents_OpCodeEventEventHandler(ushort opCode);
+
+    [ComEventInterface(typeof(_ISocketFunctionEvents), typeof(_ISocketFunctionEvents_EventProvider))]
+    public interface _ISocketFunctionEvents_Event
+    {
+        void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp);
+        void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp);
+        void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp);
+        void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp);
+        void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp);
+        void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp);
+        void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp);
+        void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp);
+        void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp);
+        void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp);
+        void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp);
+        void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp);
+        void add_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp);
+        void remove_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp);
+    }
+}
