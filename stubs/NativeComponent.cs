@@ -17,13 +17,11 @@ namespace TorsaVia.Stubs
         private delegate int FindConnectionPointMethod(IntPtr self, ref Guid iid, out IntPtr ppCP);
 
         private readonly Dictionary<Guid, ConnectionPoint> m_connectionPoints;
-        private readonly Container m_container;
 
         public NativeComponent(params Type[] eventInterfaces)
         {
             m_connectionPoints = eventInterfaces.ToDictionary(type => type.GUID, type => new ConnectionPoint());
-            m_container = new Container(this);
-            Instance = Marshal.GetObjectForIUnknown(m_container.Pointer);
+            Instance = Marshal.GetObjectForIUnknown(new Container(this).Pointer);
         }
 
         /// <summary>
