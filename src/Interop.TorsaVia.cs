@@ -809,8 +809,8 @@ namespace TorsaVia {
         }
 
         /// <summary>
-        /// After the explicit Finalize call, SuppressFinalize keeps the runtime from running the
-        /// finalizer a second time.
+        /// Finalize is a plain method here, not a destructor, so Dispose runs the teardown and
+        /// SuppressFinalize finds no finalizer to stop.
         /// </summary>
         public void Dispose() {
             Finalize();

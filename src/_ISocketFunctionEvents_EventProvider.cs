@@ -604,8 +604,8 @@ namespace TorsaVia
 		public void Dispose()
 		{
             Finalize();
-			// Finalization is suppressed after the explicit teardown so the finalizer does not
-			// repeat it.
+			// Finalize is a plain method, not a destructor, so there is no finalizer to repeat
+			// the teardown.
 			GC.SuppressFinalize(this);
 		}
 
