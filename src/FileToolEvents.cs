@@ -46,7 +46,7 @@ namespace TorsaVia
 			Guid guid = new Guid("2DF78B07-E536-43D0-92D2-C56CD551B590");
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out 
 				connectionPoint);
-			this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new ArrayList();
 		}
 

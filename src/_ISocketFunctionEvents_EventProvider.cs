@@ -33,7 +33,7 @@ namespace TorsaVia
 				int cookie = 0;
 				// The cookie and delegate are stored only after Advise returns. If Advise throws,
 				// nothing is added to the list.
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				// Unadvise needs this cookie later to detach this exact sink.
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_ConnEventDelegate = pDisp;
@@ -123,7 +123,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_RecErrEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -201,7 +201,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_RecSuccessEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -236,7 +236,7 @@ namespace TorsaVia
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_RecSuccessEventDelegate != null && 
 								sinkHelper.m_RecSuccessEventDelegate.
-								Equals((object)pDisp))
+								Equals(pDisp))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -280,7 +280,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_RecByteEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -315,7 +315,7 @@ namespace TorsaVia
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_RecByteEventDelegate != null && 
 								sinkHelper.m_RecByteEventDelegate.
-								Equals((object)pDisp))
+								Equals(pDisp))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -359,7 +359,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_PushEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -437,7 +437,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_CloseEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -515,7 +515,7 @@ namespace TorsaVia
 				_ISocketFunctionEvents_SinkHelper sinkHelper = 
 					new _ISocketFunctionEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise((object)sinkHelper, out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OpCodeEventDelegate = pDisp;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
@@ -587,7 +587,7 @@ namespace TorsaVia
 			IConnectionPoint connectionPoint = null;
 			Guid guid = new Guid("9580B1B6-7302-4A11-AC52-0F591868D4C8");
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
-			this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new ArrayList();
 		}
 

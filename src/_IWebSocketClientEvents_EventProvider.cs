@@ -57,7 +57,7 @@ namespace TorsaVia
                         ((byte)(3)),
                         ((byte)(11))});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pConnectionPoint);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pConnectionPoint));
+            this.m_ConnectionPoint = pConnectionPoint;
             // The list is created only after the connection point is found. If the lookup throws,
             // both fields stay null and the next add retries.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
