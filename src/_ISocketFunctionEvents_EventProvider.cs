@@ -14,7 +14,7 @@ namespace TorsaVia
 		/// twice is called twice and needs two removes. The first add on an empty provider finds
 		/// the connection point through Init.
 		/// </summary>
-		public void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp)
+		public void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler)
 		{
 			// lockTaken records whether Monitor.Enter really took the lock, so the finally block
 			// never exits a monitor this thread does not hold.
@@ -36,7 +36,7 @@ namespace TorsaVia
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				// Unadvise needs this cookie later to detach this exact sink.
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_ConnEventDelegate = pDisp;
+				sinkHelper.m_ConnEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -47,11 +47,11 @@ namespace TorsaVia
 		}
 
 		/// <summary>
-		/// Removes only the first sink whose connection delegate equals pDisp; delegate equality
+		/// Removes only the first sink whose connection delegate equals handler; delegate equality
 		/// compares target and method. Removing a handler never added, or removing after everything
 		/// is gone, does nothing.
 		/// </summary>
-		public void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp)
+		public void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -73,7 +73,7 @@ namespace TorsaVia
 								(_ISocketFunctionEvents_SinkHelper)
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_ConnEventDelegate != null && 
-								sinkHelper.m_ConnEventDelegate.Equals(pDisp))
+								sinkHelper.m_ConnEventDelegate.Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								// Unadvise with the stored cookie stops the source from calling
@@ -110,7 +110,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent; only the delegate field set on the sink differs.
 		/// </summary>
-		public void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp)
+		public void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -125,7 +125,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_RecErrEventDelegate = pDisp;
+				sinkHelper.m_RecErrEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -138,7 +138,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the error delegate.
 		/// </summary>
-		public void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp)
+		public void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -157,7 +157,7 @@ namespace TorsaVia
 								(_ISocketFunctionEvents_SinkHelper)
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_RecErrEventDelegate != null && 
-								sinkHelper.m_RecErrEventDelegate.Equals(pDisp))
+								sinkHelper.m_RecErrEventDelegate.Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -188,7 +188,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent, for the success delegate.
 		/// </summary>
-		public void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp)
+		public void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -203,7 +203,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_RecSuccessEventDelegate = pDisp;
+				sinkHelper.m_RecSuccessEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -216,7 +216,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the success delegate.
 		/// </summary>
-		public void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp)
+		public void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -236,7 +236,7 @@ namespace TorsaVia
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_RecSuccessEventDelegate != null && 
 								sinkHelper.m_RecSuccessEventDelegate.
-								Equals(pDisp))
+								Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -267,7 +267,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent, for the byte delegate.
 		/// </summary>
-		public void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp)
+		public void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -282,7 +282,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_RecByteEventDelegate = pDisp;
+				sinkHelper.m_RecByteEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -295,7 +295,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the byte delegate.
 		/// </summary>
-		public void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp)
+		public void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -315,7 +315,7 @@ namespace TorsaVia
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_RecByteEventDelegate != null && 
 								sinkHelper.m_RecByteEventDelegate.
-								Equals(pDisp))
+								Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -346,7 +346,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent, for the push delegate.
 		/// </summary>
-		public void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp)
+		public void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -361,7 +361,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_PushEventDelegate = pDisp;
+				sinkHelper.m_PushEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -374,7 +374,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the push delegate.
 		/// </summary>
-		public void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp)
+		public void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -393,7 +393,7 @@ namespace TorsaVia
 								(_ISocketFunctionEvents_SinkHelper)
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_PushEventDelegate != null && 
-								sinkHelper.m_PushEventDelegate.Equals(pDisp))
+								sinkHelper.m_PushEventDelegate.Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -424,7 +424,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent, for the close delegate.
 		/// </summary>
-		public void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp)
+		public void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -439,7 +439,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_CloseEventDelegate = pDisp;
+				sinkHelper.m_CloseEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -452,7 +452,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the close delegate.
 		/// </summary>
-		public void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp)
+		public void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -471,7 +471,7 @@ namespace TorsaVia
 								(_ISocketFunctionEvents_SinkHelper)
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_CloseEventDelegate != null && 
-								sinkHelper.m_CloseEventDelegate.Equals(pDisp))
+								sinkHelper.m_CloseEventDelegate.Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
@@ -502,7 +502,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as add_ConnEvent, for the opcode delegate.
 		/// </summary>
-		public void add_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp)
+		public void add_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			try
@@ -517,7 +517,7 @@ namespace TorsaVia
 				int cookie = 0;
 				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
-				sinkHelper.m_OpCodeEventDelegate = pDisp;
+				sinkHelper.m_OpCodeEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
@@ -530,7 +530,7 @@ namespace TorsaVia
 		/// <summary>
 		/// Same steps as remove_ConnEvent, matching on the opcode delegate.
 		/// </summary>
-		public void remove_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp)
+		public void remove_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler handler)
 		{
 			bool lockTaken = false;
 			int index;
@@ -549,7 +549,7 @@ namespace TorsaVia
 								(_ISocketFunctionEvents_SinkHelper)
 								this.m_aEventSinkHelpers[index];
 							if (sinkHelper.m_OpCodeEventDelegate != null && 
-								sinkHelper.m_OpCodeEventDelegate.Equals(pDisp))
+								sinkHelper.m_OpCodeEventDelegate.Equals(handler))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(
