@@ -146,13 +146,13 @@ namespace TorsaVia
 
         private void Init()
         {
-            IConnectionPoint pp_CP = null;
+            IConnectionPoint connectionPoint = null;
             // Interface ID of the outgoing event interface whose connection point is requested.
-            Guid temp = new Guid(new byte[] { 0x87, 0x2F, 0x74, 0x2F, 0xB9, 0x3B, 0x08, 0x43, 0x87, 0x46, 0x4F, 0xA1, 0x82, 0xAD, 0x2D, 0x36 });
+            Guid eventsGuid = new Guid(new byte[] { 0x87, 0x2F, 0x74, 0x2F, 0xB9, 0x3B, 0x08, 0x43, 0x87, 0x46, 0x4F, 0xA1, 0x82, 0xAD, 0x2D, 0x36 });
             // If the container has no such connection point, this throws. Both fields then stay
             // unset, and the next add tries again.
-            m_ConnectionPointContainer.FindConnectionPoint(ref temp, out pp_CP);
-            m_ConnectionPoint = pp_CP;
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
             // Created only after the lookup succeeded, so a non-null list always comes with a
             // non-null connection point.
             m_aEventSinkHelpers = new ArrayList();

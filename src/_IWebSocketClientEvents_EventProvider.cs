@@ -39,7 +39,7 @@ namespace TorsaVia
             // These bytes form the IID of the outgoing event interface. It must match what the
             // native component exposes, or FindConnectionPoint fails and the add that triggered
             // Init throws.
-            System.Guid tmp = new System.Guid(new byte[] {
+            System.Guid eventsGuid = new System.Guid(new byte[] {
                         ((byte)(6)),
                         ((byte)(183)),
                         ((byte)(139)),
@@ -56,7 +56,7 @@ namespace TorsaVia
                         ((byte)(4)),
                         ((byte)(3)),
                         ((byte)(11))});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pConnectionPoint);
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out pConnectionPoint);
             this.m_ConnectionPoint = pConnectionPoint;
             // The list is created only after the connection point is found. If the lookup throws,
             // both fields stay null and the next add retries.
