@@ -117,7 +117,7 @@ namespace TorsaVia
         }
     }
 
-    #region interface _IWebSocketEvents_event_EventProvider
+    #region _IWebSocketEvents_EventProvider
 
     internal sealed partial class _IWebSocketEvents_EventProvider : TorsaVia._IWebSocketEvents_Event, IDisposable
     {
@@ -158,7 +158,7 @@ namespace TorsaVia
             m_aEventSinkHelpers = new ArrayList();
         }
 
-        #region _IWebSocketEvents_event_EventProvider Members
+        #region _IWebSocketEvents_Event Members
 
         public void add_onopen(_IWebSocketEvents_onopenEventHandler handler)
         {
