@@ -6,7 +6,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlSocketReqID : int
     {
-        // Fields
         SOCKETREQTYPE_INIT = 1,
         SOCKETREQTYPE_LOGIN = 2,
         SOCKETREQTYPE_LOGOUT = 3,
@@ -19,7 +18,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlSocketStatus : int
     {
-        // Fields
         WEBSOCKETSTATUS_CLOSED = 3,
         WEBSOCKETSTATUS_CLOSING = 2,
         WEBSOCKETSTATUS_CONNECTING = 0,
@@ -31,7 +29,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlWSOpCode : int
     {
-        // Fields
         WSOPCODE_BINARY = 2,
         WSOPCODE_CLOSE = 8,
         WSOPCODE_CONNTINUE = 0,

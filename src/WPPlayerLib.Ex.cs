@@ -5,7 +5,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlDocToolType : int
     {
-        // Fields
         DOCTOOLTYPE_ADDCONTENT = 256,
         DOCTOOLTYPE_EXPORT = 2,
         DOCTOOLTYPE_FORMATTRANS = 32,
@@ -25,7 +24,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlDocStatus
     {
-        // Fields
         DOCSTATUS_UNKNOWN = 0,
         DOCSTATUS_WAIT = 1,
         DOCSTATUS_READY = 2,

@@ -2,7 +2,6 @@ namespace TorsaVia
 {
     public enum EWrlSocketPushType : int
     {
-        // Fields
         SOCKETPUSHTYPE_PLUGINREQ = 1,
         SOCKETPUSHTYPE_UNKNOWN = 0
     }
@@ -13,7 +12,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlContentType : int
     {
-        // Fields
         CONTENTTYPE_BINARY = 2,
         CONTENTTYPE_FILE = 3,
         CONTENTTYPE_JSONMSG = 0,
@@ -27,7 +25,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlInstallStatus : int
     {
-        // Fields
         INSTALLSTATUS_CANCEL = 32,
         INSTALLSTATUS_DOWNING = 2,
         INSTALLSTATUS_DOWNOK = 4,
@@ -40,7 +37,6 @@ namespace TorsaVia
     
     public enum EWrlDevLevel : int
     {
-        // Fields
         DEVLEVEL_ADVANCE = 2,
         DEVLEVEL_GOLD = 4,
         DEVLEVEL_NORMAL = 1,
@@ -54,7 +50,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlBrowserType : int
     {
-        // Fields
         BROWSERTYPE_360 = 32,
         BROWSERTYPE_360AI = 37,
         BROWSERTYPE_360ENT = 35,
@@ -95,7 +90,6 @@ namespace TorsaVia
     
     public enum EWrlPayUse : int
     {
-        // Fields
         PAYUSE_DEV = 8,
         PAYUSE_FREE = 1,
         PAYUSE_PAY = 2,
@@ -109,7 +103,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlLogReportType : int
     {
-        // Fields
         LOGREPORTTYPE_CRITICAL = 4,
         LOGREPORTTYPE_DEBUG = 1,
         LOGREPORTTYPE_ENABLEOUT = 8,
@@ -121,7 +114,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlAppletDenyType : int
     {
-        // Fields
         APPLETDENYTYPE_EDIT = 1,
         APPLETDENYTYPE_EXPORT = 4,
         APPLETDENYTYPE_PRINT = 2,
@@ -137,7 +129,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlAuthControl : int
     {
-        // Fields
         AUTHCONTROL_DEVDOG = 1024,
         AUTHCONTROL_DEVIDAUTH = 128,
         AUTHCONTROL_DOMAIN = 256,
@@ -159,7 +150,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlCertType : int
     {
-        // Fields
         CERTTYPE_APACHE = 1,
         CERTTYPE_IIS = 2,
         CERTTYPE_NGINX = 3,
@@ -170,7 +160,6 @@ namespace TorsaVia
     
     public enum EWrlCloseConnType : int
     {
-        // Fields
         CLOSECONNTYPE_EXIT = 2,
         CLOSECONNTYPE_UNKNOWN = 0,
         CLOSECONNTYPE_UPDATE = 1
@@ -181,7 +170,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlConnCtrlType : int
     {
-        // Fields
         CONNCTRLTYPE_ADMINRUN = 4,
         CONNCTRLTYPE_DESKTOP = 8,
         CONNCTRLTYPE_GZIP = 2,
@@ -191,7 +179,6 @@ namespace TorsaVia
 
     public enum EWrlControlType : int
     {
-        // Fields
         CONTROLTYPE_AUTORUN = 1,
         CONTROLTYPE_UNKNOWN = 0,
         CONTROLTYPE_USBCHANGED = 2
@@ -202,7 +189,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlDestPath : int
     {
-        // Fields
         DESTPATH_PLUGIN = 4,
         DESTPATH_PROGRAMDATA = 32,
         DESTPATH_PROGRAMFILES = 16,
@@ -217,7 +203,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlInsErrCode : int
     {
-        // Fields
         INSERRCODE_OK = 0,
         INSERRCODE_PARA = 1,
         INSERRCODE_RELEASE = 4,
@@ -229,7 +214,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlInstallType : int
     {
-        // Fields
         INSTALLTYPE_FORCE = 1,
         INSTALLTYPE_HIDEUI = 32,
         INSTALLTYPE_PLUGIN = 16,
@@ -244,7 +228,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlNetEncryType : int
     {
-        // Fields
         ENCRYTYPE_NONE = 1,
         ENCRYTYPE_SSL23 = 2,
         ENCRYTYPE_SSL3 = 3,
@@ -256,7 +239,6 @@ namespace TorsaVia
 
     public enum EWrlPluginOS : int
     {
-        // Fields
         PLUGINOS_UNKNOWN = 0,
         PLUGINOS_WIN32 = 1,
         PLUGINOS_WIN64 = 2
@@ -264,7 +246,6 @@ namespace TorsaVia
 
     public enum EWrlPluginType : int
     {
-        // Fields
         PLUGINTYPE_APPLET = 8,
         PLUGINTYPE_DLLCOM = 1,
         PLUGINTYPE_DLLHOST = 16,
@@ -278,7 +259,6 @@ namespace TorsaVia
     /// </summary>
     public enum EWrlServerAuth : int
     {
-        // Fields
         AUTHTYPE_AUDIT = 1,
         AUTHTYPE_AUDITOAUTO = 4,
         AUTHTYPE_AUTO = 0,
