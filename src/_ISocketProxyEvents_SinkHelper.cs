@@ -1,6 +1,5 @@
 namespace TorsaVia
 {
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     
     

@@ -1,7 +1,6 @@
 namespace TorsaVia
 {
     using System;
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     
     
