@@ -42,7 +42,6 @@ namespace TorsaVia
             if ((this.m_NewConnEventDelegate != null))
             {
                 this.m_NewConnEventDelegate(Id);
-                return;
             }
         }
         
@@ -51,7 +50,6 @@ namespace TorsaVia
             if ((this.m_RecMsgEventDelegate != null))
             {
                 this.m_RecMsgEventDelegate(Id, OpCode, data, Err);
-                return;
             }
         }
         
@@ -60,7 +58,6 @@ namespace TorsaVia
             if ((this.m_RecTextEventDelegate != null))
             {
                 this.m_RecTextEventDelegate(Id, data);
-                return;
             }
         }
         
@@ -72,7 +69,6 @@ namespace TorsaVia
             if ((this.m_RecByteEventDelegate != null))
             {
                 this.m_RecByteEventDelegate(Id, data, length, final);
-                return;
             }
         }
         
@@ -81,7 +77,6 @@ namespace TorsaVia
             if ((this.m_ConnCloseEventDelegate != null))
             {
                 this.m_ConnCloseEventDelegate(Id, Err);
-                return;
             }
         }
         
@@ -95,7 +90,6 @@ namespace TorsaVia
             if ((this.m_HttpReqEventDelegate != null))
             {
                 this.m_HttpReqEventDelegate(Id, method, resource, protocol, out HttpBody);
-                return;
             }
         }
         
@@ -104,7 +98,6 @@ namespace TorsaVia
             if ((this.m_RecErrEventDelegate != null))
             {
                 this.m_RecErrEventDelegate(Id, Line, Err);
-                return;
             }
         }
         
@@ -113,7 +106,6 @@ namespace TorsaVia
             if ((this.m_HttpPortEventDelegate != null))
             {
                 this.m_HttpPortEventDelegate(InPort);
-                return;
             }
         }
         
@@ -122,7 +114,6 @@ namespace TorsaVia
             if ((this.m_OpCodeEventDelegate != null))
             {
                 this.m_OpCodeEventDelegate(Id, OpCode);
-                return;
             }
         }
         

@@ -33,7 +33,6 @@ namespace TorsaVia
 			if (this.m_onopenDelegate != null)
 			{
 				this.m_onopenDelegate();
-				return;
 			}
 		}
 
@@ -42,7 +41,6 @@ namespace TorsaVia
 			if (this.m_oncloseDelegate != null)
 			{
 				this.m_oncloseDelegate(num, msg, clean);
-				return;
 			}
 		}
 
@@ -51,7 +49,6 @@ namespace TorsaVia
 			if (this.m_onmessageDelegate != null)
 			{
 				this.m_onmessageDelegate(objData);
-				return;
 			}
 		}
 
@@ -60,7 +57,6 @@ namespace TorsaVia
 			if (this.m_onerrorDelegate != null)
 			{
 				this.m_onerrorDelegate(errMessage);
-				return;
 			}
 		}
 
@@ -73,7 +69,6 @@ namespace TorsaVia
 			if (this.m_onbyteDelegate != null)
 			{
 				this.m_onbyteDelegate(ref bData, uLen, fin);
-				return;
 			}
 		}
 
@@ -82,7 +77,6 @@ namespace TorsaVia
 			if (this.m_onopcodeDelegate != null)
 			{
 				this.m_onopcodeDelegate(uOpCode);
-				return;
 			}
 		}
 	}
