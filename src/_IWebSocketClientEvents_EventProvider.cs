@@ -70,7 +70,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 // Every add and remove of every event locks this same instance. The shared list
                 // and connection point therefore change as one unit. Any outside code that locks
@@ -85,7 +85,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     // Advise registers the sink with the native component and returns a cookie
                     // that names this registration. If Advise throws, the sink is never added to
                     // the list, so remove has nothing stale to find. The finally block still
@@ -108,7 +107,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -176,7 +175,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -186,7 +185,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_RecMsgEventDelegate = value;
@@ -201,7 +199,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -246,7 +244,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -256,7 +254,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_PushMsgEventDelegate = value;
@@ -271,7 +268,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -316,7 +313,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -326,7 +323,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_RecByteEventDelegate = value;
@@ -341,7 +337,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -386,7 +382,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -396,7 +392,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_RecTextEventDelegate = value;
@@ -411,7 +406,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -456,7 +451,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -466,7 +461,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_OpCodeEventDelegate = value;
@@ -481,7 +475,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -526,7 +520,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -536,7 +530,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_ErrEventDelegate = value;
@@ -551,7 +544,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
@@ -596,7 +589,7 @@ namespace TorsaVia
         {
             add
             {
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper newSink;
                 int cookie = 0;
                 System.Threading.Monitor.Enter(this);
                 try
@@ -606,7 +599,6 @@ namespace TorsaVia
                         this.Init();
                     }
                     newSink = new global::TorsaVia._IWebSocketClientEvents_SinkHelper();
-                    cookie = 0;
                     this.m_ConnectionPoint.Advise(newSink, out cookie);
                     newSink.m_dwCookie = cookie;
                     newSink.m_CloseEventDelegate = value;
@@ -621,7 +613,7 @@ namespace TorsaVia
             {
                 int len = 0;
                 int i = 0;
-                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper = default(global::TorsaVia._IWebSocketClientEvents_SinkHelper);
+                global::TorsaVia._IWebSocketClientEvents_SinkHelper sinkHelper;
                 System.Threading.Monitor.Enter(this);
                 try
                 {
