@@ -28,19 +28,19 @@ namespace TorsaVia
     [ComEventInterface(typeof(_ISocketFunctionEvents), typeof(_ISocketFunctionEvents_EventProvider))]
     public interface _ISocketFunctionEvents_Event
     {
-        void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp);
-        void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler pDisp);
-        void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp);
-        void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler pDisp);
-        void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp);
-        void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler pDisp);
-        void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp);
-        void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler pDisp);
-        void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp);
-        void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler pDisp);
-        void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp);
-        void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler pDisp);
-        void add_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp);
-        void remove_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler pDisp);
+        void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler);
+        void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler);
+        void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler);
+        void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler);
+        void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler);
+        void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler);
+        void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler);
+        void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler);
+        void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler);
+        void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler);
+        void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler);
+        void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler);
+        void add_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler handler);
+        void remove_OpCodeEvent(_ISocketFunctionEvents_OpCodeEventEventHandler handler);
     }
 }
